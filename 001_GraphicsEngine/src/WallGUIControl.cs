@@ -262,7 +262,7 @@ namespace GraphicsEngine
 
             switch (CurrentWall.ElementType)
             {
-                case FurnaceElementType.Hearth:
+                case FurnaceElementType.Lower:
                     // The delta per line is truncated to an int, so the gradient may stop short of
                     // yellow. For example, a green gap of 255 over a 20 px strip gives 12 per
                     // line, which reaches 240 rather than 255.
@@ -295,7 +295,7 @@ namespace GraphicsEngine
                         i -= step;
                     }
                     break;
-                case FurnaceElementType.Ceil:
+                case FurnaceElementType.Upper:
                     d_r = (int)((color2.R - color1.R) / ((float)rect.Height) * step);
                     d_b = (int)((color2.B - color1.B) / ((float)rect.Height) * step);
                     d_g = (int)((color2.G - color1.G) / ((float)rect.Height) * step);
@@ -502,7 +502,7 @@ namespace GraphicsEngine
             p.Width = (float)step;
             switch (CurrentWall.ElementType)
             {
-                case FurnaceElementType.Hearth:
+                case FurnaceElementType.Lower:
                     a = rect.Bottom;
                     while (a >= rect.Top)
                     {
@@ -515,7 +515,7 @@ namespace GraphicsEngine
                         a -= step;
                     }
                     break;
-                case FurnaceElementType.Ceil:
+                case FurnaceElementType.Upper:
                     a = rect.Top;
                     while (a < rect.Bottom)
                     {
@@ -553,7 +553,7 @@ namespace GraphicsEngine
             string str_temp = "";
             // The label shows the temperature at the bottom-left corner where it is drawn. For a
             // ceiling that corner is the cold face t[i+1]; otherwise it is t[i].
-            if (_wall.ElementType == FurnaceElementType.Ceil)
+            if (_wall.ElementType == FurnaceElementType.Upper)
                 str_temp = t[i + 1].ToString("F1");
             else
                 str_temp = t[i].ToString("F1");
@@ -613,7 +613,7 @@ namespace GraphicsEngine
             if (!_fDrawingMode)
                 switch (_wall.ElementType)
                 {
-                    case FurnaceElementType.Ceil:
+                    case FurnaceElementType.Upper:
                         rect.X = _left_interval;
                         rect.Y = 0;
                         rect.Width = rc.Width - _right_interval - _left_interval;
@@ -621,7 +621,7 @@ namespace GraphicsEngine
 
                         DrawFire(rect, g);
                         break;
-                    case FurnaceElementType.Hearth:
+                    case FurnaceElementType.Lower:
                         rect.X = _left_interval;
                         rect.Y = rc.Height - _lower_interval;
                         rect.Width = rc.Width - _right_interval - _left_interval;
@@ -650,7 +650,7 @@ namespace GraphicsEngine
 
                 switch (_wall.ElementType)
                 {
-                    case FurnaceElementType.Ceil:
+                    case FurnaceElementType.Upper:
                         cur_width = total_width;
                         // The layer thickness is its share of the total wall width. Example: 0.1
                         // of 0.5 over 230 px gives 46 px. Truncation can leave a few pixels
@@ -670,7 +670,7 @@ namespace GraphicsEngine
 
                         cur_left_top += cur_height;
                         break;
-                    case FurnaceElementType.Hearth:
+                    case FurnaceElementType.Lower:
                         cur_width = total_width;
 
                         cur_height = (int)(_wall.GetLayerWidth(i) / _wall.Width * total_height);
@@ -737,7 +737,7 @@ namespace GraphicsEngine
                 String st = "#" + (i + 1).ToString() + " - " + _wall.GetLayer(i).ToString();
                 switch (_wall.ElementType)
                 {
-                    case FurnaceElementType.Ceil:
+                    case FurnaceElementType.Upper:
                         cur_width = total_width;
                         cur_height = (int)(_wall.GetLayerWidth(i) / _wall.Width * total_height);
                         rect.X = _left_interval;//X
@@ -752,7 +752,7 @@ namespace GraphicsEngine
 
                         cur_left_top += cur_height;
                         break;
-                    case FurnaceElementType.Hearth:
+                    case FurnaceElementType.Lower:
                         cur_width = total_width;
                         cur_height = (int)(_wall.GetLayerWidth(i) / _wall.Width * total_height);
 
@@ -814,7 +814,7 @@ namespace GraphicsEngine
             {
                 switch (_wall.ElementType)
                 {
-                    case FurnaceElementType.Ceil:
+                    case FurnaceElementType.Upper:
                         cur_width = total_width;
                         cur_height = (int)(_wall.GetLayerWidth(i) / _wall.Width * total_height);
                         rect.X = _left_interval;//X
@@ -830,7 +830,7 @@ namespace GraphicsEngine
                         if (rect.Contains(p))
                             return i;
                         break;
-                    case FurnaceElementType.Hearth:
+                    case FurnaceElementType.Lower:
                         cur_width = total_width;
                         cur_height = (int)(_wall.GetLayerWidth(i) / _wall.Width * total_height);
 
