@@ -57,8 +57,8 @@ namespace HeatTransmissionApp
                 string str;
                 switch (wall.ElementType)
                 {
-                    case FurnaceElementType.Arch: str = "Свод"; break;
-                    case FurnaceElementType.Bottom: str = "Под"; break;
+                    case FurnaceElementType.Upper: str = "Свод"; break;
+                    case FurnaceElementType.Lower: str = "Под"; break;
                     case FurnaceElementType.Wall: str = "Вертикальная стенка"; break;
                     // Any element type other than arch, bottom or wall is reported as "Другое".
                     default: str = "Другое"; break;
@@ -129,8 +129,8 @@ namespace HeatTransmissionApp
             // Формируем график
             GraphicsEngine.Diagram d = new GraphicsEngine.Diagram(
                 (float)wall.Width + 0.4f,
-                (float)wall.Temperatures.Max() + 275.0f,
-                GraphicsEngine.DiagramStyle.Squares);
+                (float)(wall.Temperatures == null ? 0 : wall.Temperatures.Max()) + 275.0f,
+                GraphicsEngine.DiagramStyle.POINTS);
             // The axes extend past the data. The X axis runs to the wall thickness plus 0.4 m, and
             // the Y axis to the hottest point plus 275 °C. For a 0.5 m wall with a 1200 °C peak,
             // that gives 0.9 m and 1475 °C. With 0.2 m and 250 °C ticks, that is about 4.5 and 5.9
@@ -143,7 +143,8 @@ namespace HeatTransmissionApp
             d.AxisWidth = 2;
 
             // для графика распределения темрператур
-            if (SETTINGS.CurrentSettings.ReportIncludeDiagram)
+            // Без слоев расчета нет и температур: вместо графика пишется пустая картинка
+            if (SETTINGS.CurrentSettings.ReportIncludeDiagram && wall.Temperatures != null)
             {
                 float width = 0.0f;
                 for (int i = 0; i < wall.Temperatures.Length; i++)
@@ -174,7 +175,7 @@ namespace HeatTransmissionApp
                 FontFamily MyFontFamily = new FontFamily("Arial");
                 Font MyFont = new Font(MyFontFamily, 12, FontStyle.Bold);
                 Rectangle MyRect = new Rectangle(0, 0, myWidth, myTop);
-                StringFormat MyStringFormat = StringFormat.GenericDefault;
+                StringFormat MyStringFormat = new StringFormat(StringFormat.GenericDefault);
                 //задание вырванивания по центру наименования компонента
                 MyStringFormat.Alignment = StringAlignment.Center;
                 gr.DrawString("График распределения температур по толщине стенки", MyFont,Brushes.Black, MyRect, MyStringFormat);
