@@ -75,8 +75,8 @@ namespace CalculatorCoreModule
             {
                 sx += Math.Pow(Value(x[i]) - y[i], 2);
             }
-            // The sum of squares is divided by a fixed 10, not by CountPoints.
-            sx /= 10;
+            // Root-mean-square error: the sum of squares is divided by the number of points.
+            sx /= CountPoints;
 
             er = Math.Sqrt(sx);
 

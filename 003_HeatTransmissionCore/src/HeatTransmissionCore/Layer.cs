@@ -145,13 +145,12 @@ namespace HeatTransmissionCore
             else l.A = Double.Parse(cn.Item(0).InnerText);
 
             cn = doc.DocumentElement.GetElementsByTagName("B");
-            // Missing B and C default to 1 here, unlike the constructor's 0, which changes the
-            // conductivity of files that lack them.
-            if (cn.Count == 0) l.B = 1;
+            // Missing B and C default to 0, as in the constructor: a constant conductivity A.
+            if (cn.Count == 0) l.B = 0;
             else l.B = Double.Parse(cn.Item(0).InnerText);
 
             cn = doc.DocumentElement.GetElementsByTagName("C");
-            if (cn.Count == 0) l.C = 1;
+            if (cn.Count == 0) l.C = 0;
             else l.C = Double.Parse(cn.Item(0).InnerText);
 
             cn = doc.DocumentElement.GetElementsByTagName("Comment");
