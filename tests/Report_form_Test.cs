@@ -59,6 +59,8 @@ namespace HeatTransmissionApp
                 Assert.AreEqual("Формирование отчета завершено", status.Items["tbStatus"].Text);
                 using (Image diagram = Image.FromFile(@"c:\Temp\image.png"))
                     Assert.AreEqual(new Size(577, 250), diagram.Size);
+                // Заголовок графика выравнивается по своей копии формата, общий формат остается прежним
+                Assert.AreEqual(StringAlignment.Near, StringFormat.GenericDefault.Alignment);
             }
         }
 
