@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.Threading;
 using HeatTransmissionCore;
 using NUnit.Framework;
 
@@ -38,6 +40,38 @@ namespace GraphicsEngine
             {
                 Assert.AreEqual(Color.Blue.ToArgb(), points.GetPixel(81, 48).ToArgb());
                 Assert.AreEqual(Color.White.ToArgb(), points.GetPixel(50, 48).ToArgb());
+            }
+        }
+
+        [Test, Timeout(10000)]
+        public void DiagramWithoutPositiveIntervalDrawsNoGrid()
+        {
+            Diagram d = new Diagram(10, 10, DiagramStyle.POLYGON);
+            d.X_Interval = 0;
+            d.Y_Interval = -50;
+            d.AddPoint(2, 5);
+            d.AddPoint(8, 5);
+            using (Bitmap bmp = new Bitmap(100, 100))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                d.Draw(g, new Rectangle(0, 0, 100, 100));
+                Assert.AreEqual(Color.Red.ToArgb(), bmp.GetPixel(50, 50).ToArgb());
+            }
+        }
+
+        [Test]
+        public void DiagramLeavesHandedInFontToItsOwner()
+        {
+            using (Font f = new Font(FontFamily.GenericSansSerif, 10))
+            {
+                // Диаграмма с чужим шрифтом собирается сборщиком мусора
+                Thread t = new Thread(() => { new Diagram().TextFont = f; });
+                t.Start();
+                t.Join();
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Greater(f.GetHeight(), 0);
             }
         }
 

@@ -21,6 +21,7 @@ namespace GraphicsEngine
 
         protected String _fmt;
         protected Font _font;
+        protected bool _own_font; // шрифт создан в DefParams, а не передан через TextFont
         protected Color _text_color;
         protected bool _draw_text;
 
@@ -140,7 +141,16 @@ namespace GraphicsEngine
         public Font TextFont
         {
             get { return _font; }
-            set { _font = value; }
+            set
+            {
+                // Свой шрифт освобождается при замене, переданный извне остается вызывающему
+                if (value != _font)
+                {
+                    if (_own_font) _font.Dispose();
+                    _own_font = false;
+                }
+                _font = value;
+            }
         }
 
         /// <summary>
@@ -152,7 +162,9 @@ namespace GraphicsEngine
             MinX = 0;
             MinY = 0;
             _fmt = "G4";
+            if (_own_font) _font.Dispose();
             _font = new Font(new FontFamily("Times New Roman"), 12);
+            _own_font = true;
             _text_color = Color.Black;
             _draw_grid = true;
             _draw_text = true;
@@ -297,8 +309,7 @@ namespace GraphicsEngine
             else
             {
                 // Convert intervals from data units to pixels, e.g. an interval of 2 over a 0..10
-                // range on a 500 pixel width gives 100 pixels. A zero or negative interval makes
-                // the loops below never end.
+                // range on a 500 pixel width gives 100 pixels.
                 x_int = _x_interval*w/(MaxX-MinX);
                 y_int = _y_interval*h/(MaxY-MinY);
             }
@@ -314,22 +325,24 @@ namespace GraphicsEngine
             }
 
             // Grid lines run outward from the origin, first to the right edge, then down to the
-            // left edge, so one line always passes through the origin.
-            for (x = x0 + x_int; x < w; x+=x_int)
+            // left edge, so one line always passes through the origin. A zero or negative
+            // interval draws no lines or labels along that axis, since the step would never
+            // advance.
+            for (x = x0 + x_int; x_int > 0 && x < w; x+=x_int)
             {
                 if(_draw_grid)
                     g.DrawLine(GridPen,x,0,x,h);
                 if(_draw_text)
                     g.DrawString((x/w*(MaxX-MinX)+MinX).ToString(_fmt), f, myFontBrush, x, y_min);
             }
-            for (x = x0 - x_int; x >= 0; x -= x_int)
+            for (x = x0 - x_int; x_int > 0 && x >= 0; x -= x_int)
             {
                 if(_draw_grid)
                     g.DrawLine(GridPen, x, 0, x, h);
                 if(_draw_text)
-                    g.DrawString((x/w*(MaxX-MinX)+MinX).ToString(_fmt), f, myFontBrush, x, h-f.Height- -MinY*h/(MaxY-MinY));
+                    g.DrawString((x/w*(MaxX-MinX)+MinX).ToString(_fmt), f, myFontBrush, x, y_min);
             }
-            for (y = y0 + y_int; y < h; y += y_int)
+            for (y = y0 + y_int; y_int > 0 && y < h; y += y_int)
             {
                 // Y values count upward, so h - y turns them back into top-down screen rows.
                 if(_draw_grid)
@@ -338,7 +351,7 @@ namespace GraphicsEngine
                     g.DrawString((y / h * (MaxY - MinY) + MinY).ToString(_fmt), 
                         f, myFontBrush,-MinX*w/(MaxX-MinX),h-y);
             }
-            for (y = y0-y_int; y >= 0; y -= y_int)
+            for (y = y0-y_int; y_int > 0 && y >= 0; y -= y_int)
             {
                 if(_draw_grid)
                     g.DrawLine(GridPen, 0, h - y, w, h - y);
@@ -382,12 +395,13 @@ namespace GraphicsEngine
         public bool x_min_flag;
         public DiagramStyle style;
         /// <summary>
-        /// Releases the font here; a font handed in through TextFont is released as well.
+        /// Releases the font that DefParams created; a font handed in through TextFont is left to
+        /// its owner.
         /// </summary>
         ~Diagram()
         {
             Clear();
-            _font.Dispose();
+            if (_own_font) _font.Dispose();
         }
     }
     public enum DiagramStyle

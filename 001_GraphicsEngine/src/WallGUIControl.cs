@@ -115,14 +115,14 @@ namespace GraphicsEngine
                 if (x - x0 == 0)
                     a = (float)(Math.PI / 2);
                 else
-                    a = (float)(Math.Atan((double)((y - y0) / (x - x0))));
+                    a = (float)(Math.Atan2((double)(y - y0), (double)(x - x0)));
             }
             else if (y - y0 < 0)
             {
                 if (x - x0 == 0)
                     a = (float)(-Math.PI / 2);
                 else
-                    a = (float)(Math.Atan((double)((y - y0) / (x - x0)))) + (float)Math.PI;
+                    a = (float)(Math.Atan2((double)(y - y0), (double)(x - x0)));
 
             }
             else
@@ -242,6 +242,7 @@ namespace GraphicsEngine
             }
 
             br.Dispose();
+            sf.Dispose();
         }
         //Рисует огонь
         protected void DrawFire(Rectangle rect, // Прямоугольник, где происходит рисование огня
@@ -416,6 +417,7 @@ namespace GraphicsEngine
                 p.Dispose();
             }
 
+            sf.Dispose();
         }
 
         /// <summary>
@@ -577,6 +579,7 @@ namespace GraphicsEngine
                 p1.Dispose();
 
             }
+            sf.Dispose();
         }
 
         //Рисует всё
@@ -592,15 +595,18 @@ namespace GraphicsEngine
 
             Brush br;
 
-            // The font is created per call and disposed at the end. It is not created if _wall is
-            // null, since that return comes first.
+            // The font is created per call and disposed at the end, or before the early return
+            // when _wall is null.
             Font f = new Font(new FontFamily("Arial"), 10);
 
 
             //Если не задана стена - нечего рисовать
 
             if (_wall == null)
+            {
+                f.Dispose();
                 return;
+            }
 
             // Drawing mode paints a white sheet over the whole area, like a drawing.
             if (_fDrawingMode)
@@ -727,7 +733,10 @@ namespace GraphicsEngine
             //Если не задана стена - нечего рисовать
 
             if (_wall == null)
+            {
+                f.Dispose();
                 return;
+            }
 
             if (_fDrawingMode)
                 g.FillRectangle(Brushes.White, rc);
@@ -900,6 +909,7 @@ namespace GraphicsEngine
             r.Location = new Point(10, 10 + dHeight);
             br = new SolidBrush(GetTempertureColor(max_t, t_array));
             g.FillRectangle(br, r);
+            br.Dispose();
 
             g.DrawString(Math.Round(max_t).ToString(),
                     f,
@@ -911,6 +921,7 @@ namespace GraphicsEngine
             // The midpoint swatch falls exactly at val 0.5, so it shows the intermediate colour.
             br = new SolidBrush(GetTempertureColor(0.5 * (max_t + min_t), t_array));
             g.FillRectangle(br, r);
+            br.Dispose();
 
 
             g.DrawString(Math.Round(0.5 * (max_t + min_t)).ToString(),
