@@ -91,6 +91,10 @@ namespace HeatTransmissionCore
                 t.ElementType = type;
                 Assert.AreEqual(type, SavedAndLoaded(t).ElementType);
             }
+
+            // Знаки разметки в тексте сохраняются как есть
+            t.Name = "Печь <№2> & свод";
+            Assert.AreEqual(t.Name, SavedAndLoaded(t).Name);
         }
 
         [Test]

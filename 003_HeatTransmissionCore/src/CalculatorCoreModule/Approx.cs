@@ -64,7 +64,9 @@ namespace CalculatorCoreModule
             l.b[1] = syx;
             l.b[2] = syx2;
 
-            l.Gauss();
+            // Менее трех различных значений x дают вырожденную систему - решения нет
+            if (!l.Gauss())
+                throw new Exception("Не удалось выполнить аппроксимацию: нужно не менее трех различных значений x");
             // Solution order is reversed into a = t^2, b = t, c = constant.
             this.a = l.x[2];
             this.b = l.x[1];

@@ -270,27 +270,26 @@ namespace HeatTransmissionCore
             doc.LoadXml("<Wall></Wall>");
 
             XmlNode el = doc.CreateElement("Name");
-            // InnerXml parses the text as markup, so a name containing '<' or '&' is written as
-            // XML rather than as literal text.
-            el.InnerXml = this._name;
+            // InnerText escapes '<' and '&', so the text is written literally.
+            el.InnerText = this._name;
             doc.DocumentElement.AppendChild(el);
 
 
             el = doc.CreateElement("Comment");
-            el.InnerXml = this._comment;
+            el.InnerText = this._comment;
             doc.DocumentElement.AppendChild(el);
 
 
             el = doc.CreateElement("Author");
-            el.InnerXml = this._author;
+            el.InnerText = this._author;
             doc.DocumentElement.AppendChild(el);
 
             el = doc.CreateElement("Enterprise");
-            el.InnerXml = this._ent;
+            el.InnerText = this._ent;
             doc.DocumentElement.AppendChild(el);
 
             el = doc.CreateElement("Agregat");
-            el.InnerXml = this._agregat;
+            el.InnerText = this._agregat;
             doc.DocumentElement.AppendChild(el);
 
             String b = "";
@@ -356,8 +355,8 @@ namespace HeatTransmissionCore
                 if (elems.Item(i).Name == name)
                 {
                     // Only the first child with a matching name is used; an absent element yields
-                    // "".
-                    return elems.Item(i).InnerXml;
+                    // "". Plain text comes back unescaped, nested elements (a layer) as markup.
+                    return elems.Item(i).FirstChild is XmlElement ? elems.Item(i).InnerXml : elems.Item(i).InnerText;
                 }
             }
             return "";
