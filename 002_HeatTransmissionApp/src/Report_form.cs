@@ -204,6 +204,7 @@ namespace HeatTransmissionApp
                 // every update and deleted when the form closes. Rebuilding the report while
                 // another form instance is open replaces that instance's picture too.
                 bmp.Save(@"c:\Temp\image.png", System.Drawing.Imaging.ImageFormat.Png);
+                bmp.Dispose();
             }
             else
             {
@@ -218,6 +219,7 @@ namespace HeatTransmissionApp
                 // file exists whenever the report is rendered.
                 Image bmp = new Bitmap(1, 1);
                 bmp.Save(@"c:\Temp\image.png", System.Drawing.Imaging.ImageFormat.Png);
+                bmp.Dispose();
             }
 
             // Укзаываем отчету местонахождение rdlc файла

@@ -72,8 +72,16 @@ namespace HeatTransmissionApp
 
             // The constructor does not run on deserialization, so the defaults there do not fill
             // fields the file lacks.
-            SETTINGS Answer = (SETTINGS)SF.Deserialize(FS);
-            FS.Close();
+            SETTINGS Answer;
+            try
+            {
+                Answer = (SETTINGS)SF.Deserialize(FS);
+            }
+            finally
+            {
+                // Файл закрывается и тогда, когда его не удалось прочитать
+                FS.Close();
+            }
             return Answer;
         }
 
