@@ -55,7 +55,7 @@ namespace HeatTransmissionCore
             set { _comment = value; }
         }
 
-        //Значения A, B, C описывают кривую по уравнению A = A += Bt + Ct^2, где t - температура.
+        //Значения A, B, C описывают кривую по уравнению A + Bt + Ct^2, где t - температура.
 
         //Конструктор, работающий по умолчанию. Если значения констант - 1 0 0.
         public Layer()
@@ -117,7 +117,7 @@ namespace HeatTransmissionCore
             doc.DocumentElement.AppendChild(el);
             
             el = doc.CreateElement("Comment");
-            el.InnerText = this._comment.ToString();
+            el.InnerText = this._comment;
             doc.DocumentElement.AppendChild(el);
 
             

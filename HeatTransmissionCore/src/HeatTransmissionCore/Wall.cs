@@ -4,7 +4,7 @@ using System.Xml;
 
 namespace HeatTransmissionCore
 {
-    public enum FurnaceElementType //Типы элементов пылеугольного реактивного топлива
+    public enum FurnaceElementType //Типы элементов печи
     {
         Upper, //Свод
         Lower, //Под
@@ -91,7 +91,7 @@ namespace HeatTransmissionCore
             set { _agregat = value; }
         }
 
-        //Тип элемента реакционного пространства пылеугольного топлива
+        //Тип элемента печи
         public FurnaceElementType ElementType
         {
             get { return _type; }
@@ -120,8 +120,8 @@ namespace HeatTransmissionCore
             set { _t_env = value; }
         }
 
-        //Площадь внешней поверхности футицита футерованного элемента 
-        //пылеивгольного реактивного топлива,. продуваемой атмосферой. 
+        //Площадь внешней поверхности футерованного элемента печи,
+        //продуваемой атмосферой.
         public double S
         {
             get 
@@ -190,7 +190,7 @@ namespace HeatTransmissionCore
             }
         }
 
-        //Получить y-тый слой
+        //Получить n-ный слой
         //При считывании из файла слои нумеруются с 0
         public Layer GetLayer(int n)
         {
@@ -199,7 +199,7 @@ namespace HeatTransmissionCore
             return _layers[n];
         }
 
-        //Установить y-тый слой
+        //Установить n-ный слой
         public void SetLayer(int n, Layer lay)
         {
             if(n<0) return;
@@ -229,7 +229,7 @@ namespace HeatTransmissionCore
 
         //Переместить вверх слой с индексом i
         //Если на входе индекс равен нулю или больше, чем общее количество
-        //тегоматов, то метод завешается без выполнения действий
+        //слоев, то метод завершается без выполнения действий
         public void LayerUp(int i)
         {
             if (i <= 0) return;
@@ -243,7 +243,7 @@ namespace HeatTransmissionCore
 
         //Переместить вниз слой с индексом i
         //Если на входе индекс равен нулю или больше, чем общее количество
-        //тегоматов, то метод завешается без выполнения действий
+        //слоев, то метод завершается без выполнения действий
         public void LayerDown(int i)
         {
             if (i < 0) return;
@@ -376,8 +376,6 @@ namespace HeatTransmissionCore
                 throw new Exception("Файл " + file + " не содержит требуемых данных. Неоюходимо выбрать другой файл.");
             }
 
-
-            XmlNodeList us = doc.DocumentElement.ChildNodes;
 
             String val = GetXMLElement("Name", doc);
             this._name = val;
