@@ -216,7 +216,7 @@ namespace GraphicsEngine
             int i = 0;
 
             Pen linePen = new System.Drawing.Pen(_line_color);
-            linePen.Width = (float)_line_width;
+            linePen.Width = _line_width;
             linePen.DashStyle = _line_style;
 
             // Create solid brush.
@@ -225,7 +225,7 @@ namespace GraphicsEngine
 
             // Flip the Y axis so data coordinates grow upward from the bottom edge of the
             // rectangle; the drawing assumes the top-left of rc sits at the origin.
-            g.TranslateTransform(0, (float)h);
+            g.TranslateTransform(0, h);
             g.ScaleTransform(1, -1);
 
             bool first = true;
@@ -244,7 +244,7 @@ namespace GraphicsEngine
             }
    
             Pen p1=new Pen(_axis_color);
-            p1.Width=(float)_axis_width;
+            p1.Width=_axis_width;
             // Horizontal axis at the pixel height of y = 0, e.g. MinY = -5, MaxY = 5, h = 200
             // gives 100.
             g.DrawLine(p1,0,-MinY * h/ (MaxY - MinY),w,-MinY*h/(MaxY-MinY));
@@ -258,7 +258,7 @@ namespace GraphicsEngine
             {
                 PointF fp = (PointF)points[i];
                 y = ((fp.Y - MinY) / (MaxY - MinY) * h);                 
-                x = (((PointF)points[i]).X -MinX) / (MaxX-MinX) * w;
+                x = (fp.X -MinX) / (MaxX-MinX) * w;
                 // The first point draws a zero-length segment onto itself, so a line starts at the
                 // first point rather than at the origin.
                 if (first)

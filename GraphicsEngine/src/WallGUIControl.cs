@@ -115,14 +115,14 @@ namespace GraphicsEngine
                 if (x - x0 == 0)
                     a = (float)(Math.PI / 2);
                 else
-                    a = (float)(Math.Atan2((double)(y - y0), (double)(x - x0)));
+                    a = (float)Math.Atan2(y - y0, x - x0);
             }
             else if (y - y0 < 0)
             {
                 if (x - x0 == 0)
                     a = (float)(-Math.PI / 2);
                 else
-                    a = (float)(Math.Atan2((double)(y - y0), (double)(x - x0)));
+                    a = (float)Math.Atan2(y - y0, x - x0);
 
             }
             else
@@ -256,7 +256,7 @@ namespace GraphicsEngine
             int d_r, d_g, d_b, R, G, B;
             // The fill runs from red at the outer edge to yellow at the edge that faces the wall.
             Pen p = new Pen(color1);
-            p.Width = (float)step;
+            p.Width = step;
 
             color = color1;
 
@@ -361,7 +361,7 @@ namespace GraphicsEngine
         //Рисует слой
         protected void DrawLayer(Rectangle rect, // Прямоугольник, где происходит рисование слоя
                         String str, //строка-надпись
-                        int i, //номер слоя в puwall
+                        int i, //номер слоя в стене
                         Brush br, //кисть для закраски прямоугольника
                         Font f, //шрифт для рисования
                         Graphics g)//рисовалка
@@ -477,7 +477,7 @@ namespace GraphicsEngine
         //Рисует слой
         protected void DrawLayerWithTemperatures(Rectangle rect, // Прямоугольник, где происходит рисование слоя
                         String str, //строка-надпись
-                        int i, //номер слоя в puwall
+                        int i, //номер слоя в стене
                         Font f, //шрифт для рисования
                         Graphics g,//рисовалка
                         double[] t)
@@ -501,7 +501,7 @@ namespace GraphicsEngine
             double dL = rect.Width;
             double dU = rect.Height;
             Pen p = new Pen(Color.Wheat);
-            p.Width = (float)step;
+            p.Width = step;
             switch (CurrentWall.ElementType)
             {
                 case FurnaceElementType.Lower:
@@ -510,7 +510,7 @@ namespace GraphicsEngine
                     {
                         // For a hearth the hot face is the bottom edge. At a = Bottom the factor
                         // is 0, so the temperature equals t_begin.
-                        temp = t_begin - (1.0 - ((double)(a - rect.Top)) / ((double)dU)) * (t_begin - t_end);
+                        temp = t_begin - (1.0 - (a - rect.Top) / dU) * (t_begin - t_end);
                         p.Color = GetTempertureColor(temp, t);
                         g.DrawLine(p, rect.Left, (int)(a - step / 2.0), rect.Right, (int)(a - step / 2.0));
 
@@ -523,7 +523,7 @@ namespace GraphicsEngine
                     {
                         // For a ceiling the hot face is the top edge, and the temperature falls
                         // linearly going down.
-                        temp = t_begin - (((double)(a - rect.Top)) / ((double)dU)) *
+                        temp = t_begin - ((a - rect.Top) / dU) *
                             (t_begin - t_end);
                         p.Color = GetTempertureColor(temp, t);
                         g.DrawLine(p, rect.Left, (int)(a + step / 2.0), rect.Right, (int)(a + step / 2.0));
@@ -538,7 +538,7 @@ namespace GraphicsEngine
                     {
                         // For side walls the hot face is the left edge, and the temperature falls
                         // linearly to the right.
-                        temp = t_begin - (((double)(a - rect.Left)) / ((double)dL)) *
+                        temp = t_begin - ((a - rect.Left) / dL) *
                    (t_begin - t_end);
                         p.Color = GetTempertureColor(temp, t);
                         g.DrawLine(p, (int)(a + step / 2.0), rect.Top, (int)(a + step / 2.0), rect.Bottom);
@@ -892,8 +892,6 @@ namespace GraphicsEngine
 
             int _interval = 10;
             Font f = new Font(new FontFamily("Arial"), 10);
-
-            Color c = GetTempertureColor(max_t, t_array);
 
             Brush br;
 
