@@ -396,8 +396,7 @@ namespace HeatTransmissionApp
 
             //показываем картинку, если таковая имеется
             img = new ImageDisplayer(@".\images\");
-            string last
-                = img.GetNextFile();
+            string last = img.GetNextFile();
             // An empty name means no picture was found. The viewer then stays visible and no wait
             // cursor or message is shown.
             if (last != "")
